@@ -27,10 +27,10 @@ public class GameTests
     [Fact]
     public void IntroShowsStoredSettingsAndStopsPeople()
     {
-        GlobalStorage.Music = false;
+        GlobalStorage.Music = true;
         GlobalStorage.Effects = true;
         Game.Start();
-        Assert.False(Find("MusicToggle").GetComponent<Toggle>().isOn);
+        Assert.True(Find("MusicToggle").GetComponent<Toggle>().isOn);
         Assert.True(Find("EffectsToggle").GetComponent<Toggle>().isOn);
         Assert.False(GlobalStorage.DoPeopleCalculations);
     }
@@ -100,6 +100,7 @@ public class GameTests
         Game.Command("jump");
         Game.Command("tap");
         Assert.Single(Emitters());
+        Assert.Equal(1, Emitters()[0].transform.localScale.x);
         Assert.Equal(Find("Player").transform.position, Emitters()[0].transform.position);
         Game.Command("wait 40");
         Game.Command("tap");
@@ -117,13 +118,16 @@ public class GameTests
         var people = Play();
         var inside = people[0];
         var outside = people[1];
-        inside.transform.position = new Vector3(0, 0, -3.2f);
+        var eager = people[2];
+        inside.transform.position = eager.transform.position = new Vector3(0, 0, -3.2f);
         outside.transform.position = new Vector3(0, 0, 3.2f);
         inside.incentive = 0.5f;
+        eager.incentive = 1.05f;
         Game.Command("jump");
         Game.Command("wait 5");
         Assert.Equal(1, inside.hope);
         Assert.Equal(0.6f, inside.incentive);
+        Assert.Equal(1.05f, eager.incentive);
         Assert.Equal(0, outside.hope);
         Assert.Equal(1, Find("Player").GetComponent<person>().incentive);
         Game.Command("wait 50");
@@ -137,7 +141,7 @@ public class GameTests
         var follower = people[0];
         var leader = people[1];
         follower.transform.position = new Vector3(3.2f, 0, 0);
-        leader.transform.position = new Vector3(0, 3.2f, 0);
+        leader.transform.position = new Vector3(0, 0, 3.2f);
         follower.ability = follower.hope = leader.ability = leader.incentive = leader.hope = 1;
         follower.incentive = 0.5f;
         Game.Command("wait");
@@ -173,7 +177,10 @@ public class GameTests
     {
         var people = Play();
         var score = Find("Score").GetComponent<TextMeshProUGUI>();
-        foreach (var p in people.Take(89)) p.ability = p.incentive = p.hope = 1;
+        foreach (var p in people.Take(89)) {
+            p.ability = p.hope = 1;
+            p.incentive = 0.5f;
+        }
         Game.Command("wait 2");
         Assert.Equal("World Hope: 89%", score.text);
         people[89].ability = people[89].incentive = people[89].hope = 1;
