@@ -10,6 +10,12 @@ public class GameTests
     static float Volume() => Find("MainCamera").GetComponent<AudioSource>().volume;
     static GameObject[] Emitters() => PlayerLoop.objects.Where(o => o.GetComponent<hopeEmitter>() != null).ToArray();
 
+    static void Place(person p, Vector3 position)
+    {
+        p.transform.position = position;
+        p.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+    }
+
     // Starts maingame with every person red and still, then waits for them to land.
     static person[] Play()
     {
@@ -119,8 +125,9 @@ public class GameTests
         var inside = people[0];
         var outside = people[1];
         var eager = people[2];
-        inside.transform.position = eager.transform.position = new Vector3(0, 0, -3.2f);
-        outside.transform.position = new Vector3(0, 0, 3.2f);
+        Place(inside, new Vector3(0, 0, -3.2f));
+        Place(eager, new Vector3(0, 0, -3.2f));
+        Place(outside, new Vector3(0, 0, 3.2f));
         inside.incentive = 0.5f;
         eager.incentive = 1.05f;
         Game.Command("jump");
@@ -140,8 +147,8 @@ public class GameTests
         var people = Play();
         var follower = people[0];
         var leader = people[1];
-        follower.transform.position = new Vector3(3.2f, 0, 0);
-        leader.transform.position = new Vector3(0, 0, 3.2f);
+        Place(follower, new Vector3(3.2f, 0, 0));
+        Place(leader, new Vector3(0, 0, 3.2f));
         follower.ability = follower.hope = leader.ability = leader.incentive = leader.hope = 1;
         follower.incentive = 0.5f;
         Game.Command("wait");
