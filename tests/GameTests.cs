@@ -16,7 +16,7 @@ public class GameTests
         p.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
     }
 
-    // Starts maingame with every person red and still, then waits for them to land.
+    // Starts maingame with every person red and none moving or spreading hope at random, then waits for them to land.
     static person[] Play()
     {
         Game.Start();
@@ -33,8 +33,7 @@ public class GameTests
     [Fact]
     public void IntroShowsStoredSettingsAndStopsPeople()
     {
-        GlobalStorage.Music = true;
-        GlobalStorage.Effects = true;
+        GlobalStorage.Music = GlobalStorage.Effects = GlobalStorage.DoPeopleCalculations = true;
         Game.Start();
         Assert.True(Find("MusicToggle").GetComponent<Toggle>().isOn);
         Assert.True(Find("EffectsToggle").GetComponent<Toggle>().isOn);
@@ -44,6 +43,7 @@ public class GameTests
     [Fact]
     public void MusicOffMutesEveryCameraAndEffectsOffIsKept()
     {
+        GlobalStorage.Effects = true;
         Game.Start();
         Game.Command("music on");
         Assert.Equal(1, Volume());
@@ -80,8 +80,7 @@ public class GameTests
     public void PeopleRestOnThePlanetFacingIt()
     {
         foreach (var p in Play()) {
-            var down = (Vector3.Distance(p.transform.position, new Vector3(0, 0, 0)) - 3.2f);
-            Assert.Equal(0, down, 0.05);
+            Assert.Equal(3.2, p.transform.position.magnitude, 0.05);
             Assert.True(Vector3.Dot(p.transform.forward, p.transform.position.normalized) < -0.99f);
         }
     }
