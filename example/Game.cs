@@ -134,10 +134,10 @@ public static class Game
 
         var greta = Make("Greta", "Player");
         greta.transform.position = camera.transform.position;
-        var hope = greta.AddComponent<person>();
-        hope.isGreta = true;
-        hope.ability = hope.incentive = hope.hope = 1;
-        hope.hopeEmitter = emitter;
+        var herself = greta.AddComponent<person>();
+        herself.isGreta = true;
+        herself.ability = herself.incentive = herself.hope = 1;
+        herself.hopeEmitter = emitter;
         greta.AddComponent<playerController>();
         Body(greta, 2, 0.2f);
         Make("Booster", "Booster").transform.position = new Vector3(0, 4.5f, 0);
