@@ -186,7 +186,7 @@ public class person : MonoBehaviour
 
       if (spreadHope) {
         if (segment == 2 && GlobalStorage.DoPeopleCalculations) {
-          GameObject myHope = Instantiate(hopeEmitter, gameObject.transform);
+          Instantiate(hopeEmitter, gameObject.transform);
         }
         spreadHope = false;
       }
@@ -197,8 +197,7 @@ public class person : MonoBehaviour
         } 
         if (leader != null) {
 
-          GameObject planet = leader;
-          GetComponent<Rigidbody>().AddForce((planet.transform.position - this.transform.position).normalized * gravityIntensity);
+          GetComponent<Rigidbody>().AddForce((leader.transform.position - this.transform.position).normalized * gravityIntensity);
         }
       }
       score = ability * incentive * hope;
