@@ -28,15 +28,13 @@ public class gameState : MonoBehaviour
         timeLeft -= Time.deltaTime;
         if (timeLeft<=0) {
           //end screen...
-          GameObject SceneManagerObject = GameObject.FindWithTag("Scenemanager");
-          SceneManagerObject.GetComponent<scenemanagement>().gotoSceneBadEnd();
+          GameObject.FindWithTag("Scenemanager").GetComponent<scenemanagement>().gotoSceneBadEnd();
         }
         percentageTimeLeft = timeLeft/timeTotal;
 
         GameObject bar = GameObject.FindWithTag("timeLeft");
 
-        RectTransform transform = bar.GetComponent<RectTransform>();
-        transform.localScale = new Vector3(percentageTimeLeft, 1f, 1f);
+        bar.GetComponent<RectTransform>().localScale = new Vector3(percentageTimeLeft, 1f, 1f);
 
         int total = 0;
         int segmented = 0;
@@ -48,7 +46,7 @@ public class gameState : MonoBehaviour
           }
         }
 
-        hopefulWorld = (int) Mathf.RoundToInt(((float) segmented / (float) total) * 100f);
+        hopefulWorld = Mathf.RoundToInt(((float) segmented / total) * 100f);
         Debug.Log(hopefulWorld);
         if (hopefulWorld != lastHopefulLevel) {
           GameObject.FindWithTag("Score").GetComponent<TMPro.TextMeshProUGUI>().text = "World Hope: " + hopefulWorld + "%";
